@@ -945,6 +945,11 @@ namespace ProfibusViewer
                         toolStripButton8.Enabled = false;//不允许保存记录文件
                         iMaxFrameNums = 1000;
                     }
+                    // The save menu items follow the save button, and the frame-limit dialog goes
+                    // no higher than the limit this device allows.
+                    保存记录文件ToolStripMenuItem.Enabled = toolStripButton8.Enabled;
+                    saveToolStripMenuItem.Enabled = toolStripButton8.Enabled;
+                    iMaxFrameNumsUpLimit = iMaxFrameNums;
                 }
             }
         }

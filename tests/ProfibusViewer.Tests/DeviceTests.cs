@@ -22,23 +22,39 @@ namespace ProfibusViewer.Tests
             }
         }
 
+        static readonly string[] SaveItems = { "toolStripButton8", "保存记录文件ToolStripMenuItem", "saveToolStripMenuItem" };
+
+        static decimal FrameLimitDialogMaximum(Form1 form)
+        {
+            decimal maximum = 0;
+            WhenShown<Form7>(dialog =>
+            {
+                maximum = Get<NumericUpDown>(dialog, "numericUpDown1").Maximum;
+                Get<Button>(dialog, "button2").PerformClick();
+            });
+            Click(form, "toolStripMenuItem2");
+            return maximum;
+        }
+
         [Fact]
-        public void DeviceRulesSetCaptionBaudAndSaving()
+        public void DeviceRulesSetCaptionBaudSavingAndFrameLimit()
         {
             using (Form1 form = Open())
             {
                 ChooseDevice(form, "/dev/ttyUSB7", "usb-Unlicensed_Adapter-if00-port0");
                 Assert.Equal("ProfiViewerCOM(Demo)", form.Text);
                 Assert.Equal(1000, Get<int>(form, "iMaxFrameNums"));
-                Assert.False(Get<ToolStripItem>(form, "toolStripButton8").Enabled);
+                Assert.All(SaveItems, item => Assert.False(Get<ToolStripItem>(form, item).Enabled));
                 Assert.False(Get<ToolStripItem>(form, "toolStripButton7").Enabled);
+                Assert.Equal(1000, FrameLimitDialogMaximum(form));
                 Assert.Equal("/dev/ttyUSB7", Get<string>(form, "strCurrComPortNumber"));
 
                 ChooseDevice(form, "/dev/ttyS7", "非VCP端口");
                 Assert.Equal("ProfiViewerCOM", form.Text);
                 Assert.Equal(20000, Get<int>(form, "iMaxFrameNums"));
-                Assert.True(Get<ToolStripItem>(form, "toolStripButton8").Enabled);
+                Assert.All(SaveItems, item => Assert.True(Get<ToolStripItem>(form, item).Enabled));
                 Assert.True(Get<ToolStripItem>(form, "toolStripButton7").Enabled);
+                Assert.Equal(20000, FrameLimitDialogMaximum(form));
             }
         }
 
