@@ -793,6 +793,9 @@ namespace ProfibusViewer
         private void timer2_Tick(object sender, EventArgs e)
         {
             refreshLiveListInfo();
+            // Mono does not repaint a cell when only its style colour changes, so the map is
+            // redrawn here.
+            dataGridView1.Invalidate();
         }
 
         /*点击打开记录文件*/

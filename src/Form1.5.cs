@@ -79,11 +79,85 @@ namespace ProfibusViewer
         /*设备相关功能有效*/
         private void enable_device_functions()
         {
+            toolStripButton1.Enabled = true;
+            toolStripButton2.Enabled = true;
         }
 
-        /*设备相关功能无效*/
+        /*设备相关功能无效: 先关闭硬件、停止记录*/
         private void disable_device_functions()
         {
+            if (toolStripButton1.Text == "关闭硬件")
+            {
+                toolStripButton1_Click(this, EventArgs.Empty);
+            }
+            if (toolStripButton2.Text == "停止记录")
+            {
+                toolStripButton2_Click(this, EventArgs.Empty);
+            }
+            toolStripButton1.Enabled = false;
+            toolStripButton2.Enabled = false;
+        }
+
+        /*点击打开/关闭硬件按钮*/
+        private void toolStripButton1_Click(object sender, EventArgs e)
+        {
+            // The button text doubles as its state, as with toolStripButton7.
+            if (toolStripButton1.Text == "打开硬件")
+            {
+                try
+                {
+                    serialPort1.PortName = strCurrComPortNumber;
+                    serialPort1.BaudRate = iBaudRate;
+                    uiMsgRestLen = 0;
+                    serialPort1.Open();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "警告！");
+                    return;
+                }
+                timer1.Start();
+                toolStripButton1.Text = "关闭硬件";
+            }
+            else
+            {
+                timer1.Stop();
+                serialPort1.Close();
+                offlineLivelistQuickly();
+                toolStripButton1.Text = "打开硬件";
+            }
+        }
+
+        /*点击开始/停止记录按钮*/
+        private void toolStripButton2_Click(object sender, EventArgs e)
+        {
+            if (toolStripButton2.Text == "开始记录")
+            {
+                // A new recording starts empty and is numbered from 0.
+                dataGridView2.Rows.Clear();
+                dataGridView3.Rows.Clear();
+                iInputFrameNums = 0;
+                bCaptureIsOn = true;
+                toolStripButton2.Text = "停止记录";
+            }
+            else
+            {
+                bCaptureIsOn = false;
+                toolStripButton2.Text = "开始记录";
+            }
+        }
+
+        /*定时器1: 读取串口*/
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            // Mono never raises SerialPort.DataReceived, so the port is polled. One read takes at
+            // most 3072 bytes, the largest block SimpleParseDPFrame accepts.
+            if (serialPort1.IsOpen && serialPort1.BytesToRead > 0)
+            {
+                byte[] aucBuffer = new byte[1024 * 3];
+                int iLen = serialPort1.Read(aucBuffer, 0, aucBuffer.Length);
+                SimpleParseDPFrame(aucBuffer, (UInt16)iLen);
+            }
         }
     }
 }

@@ -34,6 +34,8 @@ namespace ProfibusViewer
             this.toolStripButton9 = new System.Windows.Forms.ToolStripButton();
             this.toolStripComboBox1 = new System.Windows.Forms.ToolStripComboBox();
             this.toolStripButton7 = new System.Windows.Forms.ToolStripButton();
+            this.toolStripButton1 = new System.Windows.Forms.ToolStripButton();
+            this.toolStripButton2 = new System.Windows.Forms.ToolStripButton();
             this.toolStripButton6 = new System.Windows.Forms.ToolStripButton();
             this.toolStripButton8 = new System.Windows.Forms.ToolStripButton();
             this.toolStripButton11 = new System.Windows.Forms.ToolStripButton();
@@ -58,6 +60,7 @@ namespace ProfibusViewer
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.timer2 = new System.Windows.Forms.Timer(this.components);
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.serialPort1 = new System.IO.Ports.SerialPort(this.components);
             this.SuspendLayout();
             //
@@ -102,8 +105,8 @@ namespace ProfibusViewer
             // toolStrip1
             //
             this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripButton9, this.toolStripComboBox1, this.toolStripButton7, this.toolStripButton6,
-            this.toolStripButton8, this.toolStripButton11, this.toolStripButton10});
+            this.toolStripButton9, this.toolStripComboBox1, this.toolStripButton7, this.toolStripButton1,
+            this.toolStripButton2, this.toolStripButton6, this.toolStripButton8, this.toolStripButton11, this.toolStripButton10});
             this.toolStripButton9.Text = "选择设备";
             this.toolStripButton9.Click += new System.EventHandler(this.toolStripButton9_Click);
             this.toolStripComboBox1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
@@ -111,6 +114,10 @@ namespace ProfibusViewer
             "3M", "1.5M", "500k", "187.5k", "93.75k", "45.45k", "19.2k", "9.6k"});
             this.toolStripButton7.Text = "设置波特率";
             this.toolStripButton7.Click += new System.EventHandler(this.toolStripButton7_Click);
+            this.toolStripButton1.Text = "打开硬件";
+            this.toolStripButton1.Click += new System.EventHandler(this.toolStripButton1_Click);
+            this.toolStripButton2.Text = "开始记录";
+            this.toolStripButton2.Click += new System.EventHandler(this.toolStripButton2_Click);
             this.toolStripButton6.Text = "打开记录文件";
             this.toolStripButton6.Click += new System.EventHandler(this.toolStripButton6_Click);
             this.toolStripButton8.Text = "保存记录文件";
@@ -223,6 +230,11 @@ namespace ProfibusViewer
             this.timer2.Interval = 1000;
             this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
             //
+            // timer1: 读取串口
+            //
+            this.timer1.Interval = 50;
+            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            //
             // Form1
             //
             this.ClientSize = new System.Drawing.Size(1200, 735);
@@ -267,6 +279,8 @@ namespace ProfibusViewer
         private System.Windows.Forms.ToolStripButton toolStripButton9;
         private System.Windows.Forms.ToolStripComboBox toolStripComboBox1;
         private System.Windows.Forms.ToolStripButton toolStripButton7;
+        private System.Windows.Forms.ToolStripButton toolStripButton1;
+        private System.Windows.Forms.ToolStripButton toolStripButton2;
         private System.Windows.Forms.ToolStripButton toolStripButton6;
         private System.Windows.Forms.ToolStripButton toolStripButton8;
         private System.Windows.Forms.ToolStripButton toolStripButton11;
@@ -291,6 +305,7 @@ namespace ProfibusViewer
         private System.Windows.Forms.LinkLabel linkLabel1;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Timer timer2;
+        private System.Windows.Forms.Timer timer1;
         private System.IO.Ports.SerialPort serialPort1;
     }
 }

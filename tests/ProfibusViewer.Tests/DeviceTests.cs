@@ -75,6 +75,7 @@ namespace ProfibusViewer.Tests
         {
             using (Form1 form = Open())
             {
+                ChooseDevice(form, "/dev/ttyS7", "非VCP端口");
                 WhenShown<Form7>(dialog =>
                 {
                     Get<NumericUpDown>(dialog, "numericUpDown1").Value = 100;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ProfibusViewer;
 using Xunit;
@@ -32,7 +33,7 @@ namespace ProfibusViewer.Tests
         /// Runs `act` on the first shown form of type T (a modal dialog opened by the next call) once it is up.
         public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
         {
-            Timer timer = new Timer { Interval = 50 };
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (match == null || match(f)));
@@ -80,8 +81,24 @@ namespace ProfibusViewer.Tests
             Click(form, "toolStripButton9");
         }
 
-        /// Starts a recording, as the record button will.
-        public static void Record(Form1 form) => Set(form, "bCaptureIsOn", true);
+        /// Starts a recording with the record button, choosing a plain COM port first if no device is chosen.
+        public static void Record(Form1 form)
+        {
+            if (!Get<ToolStripItem>(form, "toolStripButton2").Enabled)
+                ChooseDevice(form, "/dev/ttyS7", "非VCP端口");
+            Click(form, "toolStripButton2");
+        }
+
+        /// Lets the form's timers run until `done` holds, for at most five seconds.
+        public static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 250 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
 
         /// A PROFIBUS telegram: SD1 (no data) or SD2 (with data), with its FCS.
         public static byte[] Telegram(byte da, byte sa, byte fc, params byte[] data)

@@ -1,0 +1,175 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using static ProfibusViewer.Tests.Driver;
+
+namespace ProfibusViewer.Tests
+{
+    /// A pseudo-terminal pair made by socat: the program opens Port, the test writes the bus's bytes to Bus.
+    sealed class PtyPair : IDisposable
+    {
+        readonly Process socat;
+        public readonly string Port, Bus;
+
+        public PtyPair()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Port = Path.Combine(folder, "port");
+            Bus = Path.Combine(folder, "bus");
+            socat = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={Port} pty,raw,echo=0,link={Bus}") { UseShellExecute = false });
+            for (int i = 0; i < 100 && !(File.Exists(Port) && File.Exists(Bus)); i++)
+                Thread.Sleep(50);
+        }
+
+        public void Write(byte[] bytes)
+        {
+            using (FileStream bus = new FileStream(Bus, FileMode.Open, FileAccess.Write))
+                bus.Write(bytes, 0, bytes.Length);
+        }
+
+        public void Dispose()
+        {
+            socat.Kill();
+            socat.WaitForExit();
+        }
+    }
+
+    public class CaptureTests
+    {
+        static readonly byte[] StatusReq = Telegram(5, 2, 0x49);
+        static readonly byte[] SetPrmReq = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00);
+
+        static Form1 OpenHardware(PtyPair pty)
+        {
+            Form1 form = Open();
+            ChooseDevice(form, pty.Port, "非VCP端口");
+            Click(form, "toolStripButton1");
+            return form;
+        }
+
+        [Fact]
+        public void HardwareOpensThePortAndClosingTakesStationsOffline()
+        {
+            using (PtyPair pty = new PtyPair())
+            using (Form1 form = OpenHardware(pty))
+            {
+                SerialPort port = Get<SerialPort>(form, "serialPort1");
+                Assert.True(port.IsOpen);
+                Assert.Equal(pty.Port, port.PortName);
+                Assert.Equal(9600, port.BaudRate);
+                Assert.Equal("关闭硬件", Get<ToolStripItem>(form, "toolStripButton1").Text);
+                pty.Write(StatusReq);
+                WaitFor(() => Get<System.Collections.IList>(form, "asDevicetList").Count == 1);
+
+                var message = CatchMessage();
+                Click(form, "退出程序ToolStripMenuItem");
+                Assert.Equal("未关闭硬件！", message());
+
+                Click(form, "toolStripButton1");
+                Assert.False(port.IsOpen);
+                Assert.Equal("打开硬件", Get<ToolStripItem>(form, "toolStripButton1").Text);
+                Call(form, "timer2_Tick", null, EventArgs.Empty);
+                Assert.Equal(Color.Yellow, Grid(form, "dataGridView1").Rows[0].Cells[2].Style.BackColor);
+                Assert.StartsWith("主站数目：0", Get<RichTextBox>(form, "richTextBox3").Text);
+            }
+        }
+
+        [Fact]
+        public void PortThatCannotOpenIsReportedAndStaysClosed()
+        {
+            using (Form1 form = Open())
+            {
+                ChooseDevice(form, "/nonexistent/port", "非VCP端口");
+                var message = CatchMessage();
+                Click(form, "toolStripButton1");
+                Assert.NotNull(message());
+                Assert.False(Get<SerialPort>(form, "serialPort1").IsOpen);
+                Assert.Equal("打开硬件", Get<ToolStripItem>(form, "toolStripButton1").Text);
+            }
+        }
+
+        [Fact]
+        public void TelegramSplitAcrossReadsBecomesOneRowOnlyWhileRecording()
+        {
+            using (PtyPair pty = new PtyPair())
+            using (Form1 form = OpenHardware(pty))
+            {
+                DataGridView table = Grid(form, "dataGridView2");
+                pty.Write(StatusReq);
+                WaitFor(() => Get<System.Collections.IList>(form, "asDevicetList").Count == 1);
+                Assert.Equal(0, table.Rows.Count);
+
+                Click(form, "toolStripButton2");
+                pty.Write(SetPrmReq.Take(5).ToArray());
+                WaitFor(() => Get<ushort>(form, "uiMsgRestLen") == 5);
+                pty.Write(SetPrmReq.Skip(5).ToArray());
+                WaitFor(() => table.Rows.Count == 1);
+                Assert.Equal("Set_Prm", Cell(table, 0, 4));
+                Assert.Equal("1", Get<ToolStripItem>(form, "toolStripStatusLabel8").Text);
+                Click(form, "toolStripButton1");
+            }
+        }
+
+        [Fact]
+        public void RecordButtonStartsAnEmptyRecordingAndStopsIt()
+        {
+            using (Form1 form = Open())
+            {
+                Record(form);
+                Feed(form, StatusReq);
+                Call(form, "displayFrameInListviewWithviewFilterRefresh");
+                Click(form, "toolStripButton2");
+                Assert.Equal("开始记录", Get<ToolStripItem>(form, "toolStripButton2").Text);
+                Feed(form, StatusReq);
+                Assert.Equal(1, Grid(form, "dataGridView2").Rows.Count);
+
+                Click(form, "toolStripButton2");
+                Assert.Equal("停止记录", Get<ToolStripItem>(form, "toolStripButton2").Text);
+                Assert.Equal(0, Grid(form, "dataGridView2").Rows.Count);
+                Assert.Equal(0, Grid(form, "dataGridView3").Rows.Count);
+                Feed(form, StatusReq);
+                Assert.Equal("0", Cell(Grid(form, "dataGridView2"), 0, 0));
+            }
+        }
+
+        [Fact]
+        public void ChoosingNoDeviceStopsRecordingAndDisablesCapture()
+        {
+            using (Form1 form = Open())
+            {
+                Record(form);
+                WhenShown<Form8>(dialog => Get<Button>(dialog, "button1").PerformClick());
+                CatchMessage();
+                Click(form, "toolStripButton9");
+                Assert.False(Get<bool>(form, "bCaptureIsOn"));
+                Assert.Equal("开始记录", Get<ToolStripItem>(form, "toolStripButton2").Text);
+                Assert.False(Get<ToolStripItem>(form, "toolStripButton1").Enabled);
+                Assert.False(Get<ToolStripItem>(form, "toolStripButton2").Enabled);
+            }
+        }
+
+        [Fact]
+        public void BadChecksumBecomesACrimsonErrorRowAndNoiseIsSkipped()
+        {
+            using (Form1 form = Open())
+            {
+                Record(form);
+                byte[] bad = (byte[])StatusReq.Clone();
+                bad[4]++;
+                Feed(form, new byte[] { 0x00, 0x37 }.Concat(bad).Concat(SetPrmReq).ToArray());
+                DataGridView table = Grid(form, "dataGridView2");
+                Assert.Equal(2, table.Rows.Count);
+                Assert.Equal("", Cell(table, 0, 1));
+                Assert.Equal(Color.Crimson, table.Rows[0].Cells[10].Style.BackColor);
+                Assert.Equal("SD2", Cell(table, 1, 1));
+            }
+        }
+    }
+}
