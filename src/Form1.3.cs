@@ -243,6 +243,12 @@ namespace ProfibusViewer
         /// <param name="aucData">数据单元内容</param>
         public void parseData_Exch(ref string strInfoPanel, byte ucDataLen, byte[] aucData)
         {
+            // One line per data byte, numbered from 1. An SD1 Data_Exch has no data and adds
+            // nothing.
+            for (int i = 0; i < ucDataLen; i++)
+            {
+                strInfoPanel += string.Format("字节 {0}: 0x{1:X2}\r\n", i + 1, aucData[i]);
+            }
         }
 
         /// <summary>

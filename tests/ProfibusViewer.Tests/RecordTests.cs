@@ -127,6 +127,18 @@ namespace ProfibusViewer.Tests
         }
 
         [Fact]
+        public void DataExchangeDetailsListEveryDataByte()
+        {
+            using (Form1 form = Recording(DataReq, Telegram(6, 2, 0x7D)))
+            {
+                ClickCell(form, "dataGridView2_CellClick", 0);
+                Assert.EndsWith("操作:Data_Exch.req\r\n字节 1: 0x01\r\n字节 2: 0x02\r\n字节 3: 0x03\r\n", Get<TextBox>(form, "textBox2").Text);
+                ClickCell(form, "dataGridView2_CellClick", 1);
+                Assert.EndsWith("操作:Data_Exch.req\r\n", Get<TextBox>(form, "textBox2").Text);
+            }
+        }
+
+        [Fact]
         public void SavedRecordingOpensAgainRowForRow()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
