@@ -46,19 +46,31 @@ namespace ProfibusViewer.Tests
         static readonly byte[] StatusReq = Telegram(5, 2, 0x49);
         static readonly byte[] SetPrmReq = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00);
 
-        static Form1 OpenHardware(PtyPair pty)
+        /// Runs `test` with the hardware opened on a fresh pty pair; the port is closed after, even when
+        /// the test fails, since Form1 refuses to go while it is open.
+        static void WithHardware(Action<Form1, PtyPair> test)
         {
-            Form1 form = Open();
-            ChooseDevice(form, pty.Port, "非VCP端口");
-            Click(form, "toolStripButton1");
-            return form;
+            using (PtyPair pty = new PtyPair())
+            {
+                Form1 form = Open();
+                try
+                {
+                    ChooseDevice(form, pty.Port, "非VCP端口");
+                    Click(form, "toolStripButton1");
+                    test(form, pty);
+                }
+                finally
+                {
+                    Get<SerialPort>(form, "serialPort1").Close();
+                    form.Dispose();
+                }
+            }
         }
 
         [Fact]
         public void HardwareOpensThePortAndClosingTakesStationsOffline()
         {
-            using (PtyPair pty = new PtyPair())
-            using (Form1 form = OpenHardware(pty))
+            WithHardware((form, pty) =>
             {
                 SerialPort port = Get<SerialPort>(form, "serialPort1");
                 Assert.True(port.IsOpen);
@@ -78,7 +90,7 @@ namespace ProfibusViewer.Tests
                 Call(form, "timer2_Tick", null, EventArgs.Empty);
                 Assert.Equal(Color.Yellow, Grid(form, "dataGridView1").Rows[0].Cells[2].Style.BackColor);
                 Assert.StartsWith("主站数目：0", Get<RichTextBox>(form, "richTextBox3").Text);
-            }
+            });
         }
 
         [Fact]
@@ -98,8 +110,7 @@ namespace ProfibusViewer.Tests
         [Fact]
         public void TelegramSplitAcrossReadsBecomesOneRowOnlyWhileRecording()
         {
-            using (PtyPair pty = new PtyPair())
-            using (Form1 form = OpenHardware(pty))
+            WithHardware((form, pty) =>
             {
                 DataGridView table = Grid(form, "dataGridView2");
                 pty.Write(StatusReq);
@@ -113,8 +124,7 @@ namespace ProfibusViewer.Tests
                 WaitFor(() => table.Rows.Count == 1);
                 Assert.Equal("Set_Prm", Cell(table, 0, 4));
                 Assert.Equal("1", Get<ToolStripItem>(form, "toolStripStatusLabel8").Text);
-                Click(form, "toolStripButton1");
-            }
+            });
         }
 
         [Fact]
