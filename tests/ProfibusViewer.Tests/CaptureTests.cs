@@ -43,9 +43,6 @@ namespace ProfibusViewer.Tests
 
     public class CaptureTests
     {
-        static readonly byte[] StatusReq = Telegram(5, 2, 0x49);
-        static readonly byte[] SetPrmReq = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00);
-
         /// Runs `test` with the hardware opened on a fresh pty pair; the port is closed after, even when
         /// the test fails, since Form1 refuses to go while it is open.
         static void WithHardware(Action<Form1, PtyPair> test)

@@ -24,8 +24,6 @@ namespace ProfibusViewer.Tests
 
         public static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
 
-        public static void Set(object o, string name, object value) => o.GetType().GetField(name, Any).SetValue(o, value);
-
         public static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
 
         public static void Click(Form1 form, string item) => Get<ToolStripItem>(form, item).PerformClick();
@@ -99,6 +97,13 @@ namespace ProfibusViewer.Tests
             }
             Assert.True(done());
         }
+
+        // Master 2 asks slave 5 for its status, sets its parameters and exchanges data with slave 6.
+        public static readonly byte[] StatusReq = Telegram(5, 2, 0x49);
+        public static readonly byte[] StatusRsp = Telegram(2, 5, 0x00);
+        public static readonly byte[] SetPrmReq = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00);
+        public static readonly byte[] DataReq = Telegram(6, 2, 0x7D, 0x01, 0x02, 0x03);
+        public static readonly byte[] DataRsp = Telegram(2, 6, 0x08, 0xAA, 0xBB);
 
         /// A PROFIBUS telegram: SD1 (no data) or SD2 (with data), with its FCS.
         public static byte[] Telegram(byte da, byte sa, byte fc, params byte[] data)

@@ -10,13 +10,6 @@ namespace ProfibusViewer.Tests
 {
     public class RecordTests
     {
-        // Master 2 asks slave 5 for its status, sets its parameters and exchanges data with it.
-        static readonly byte[] StatusReq = Telegram(5, 2, 0x49);
-        static readonly byte[] StatusRsp = Telegram(2, 5, 0x00);
-        static readonly byte[] SetPrmReq = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00);
-        static readonly byte[] DataReq = Telegram(6, 2, 0x7D, 0x01, 0x02, 0x03);
-        static readonly byte[] DataRsp = Telegram(2, 6, 0x08, 0xAA, 0xBB);
-
         static Form1 Recording(params byte[][] telegrams)
         {
             Form1 form = Open();
