@@ -1024,7 +1024,7 @@ namespace ProfibusViewer
         
         private void toolStripButton10_Click_1(object sender, EventArgs e)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < 10 && dataGridView2.Rows.Count > 0; i++)
             {
                 dataGridView2.Rows.RemoveAt(0);
             }

@@ -179,6 +179,8 @@ namespace ProfibusViewer.Tests
                 DataGridView table = Grid(form, "dataGridView2");
                 Assert.Equal(2, table.Rows.Count);
                 Assert.Equal("10", Cell(table, 0, 0));
+                Click(form, "toolStripButton10");
+                Assert.Equal(0, table.Rows.Count);
             }
         }
     }
