@@ -40,8 +40,8 @@ namespace ProfibusViewer
                     // Only these two spellings of the extension are accepted. A mixed-case name
                     // such as .Mrd falls through, and nothing is loaded or shown.
                     if (ExtendName == ".mrd" || ExtendName == ".MRD")
+                    using (StreamReader sr = new StreamReader(strFileName))
                     {
-                        StreamReader sr = new StreamReader(strFileName);
                         string strLine = "";
                         int iFrameNums = 0;
                         // The first line holds the frame count. An empty file or a count of 0

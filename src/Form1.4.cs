@@ -252,7 +252,7 @@ namespace ProfibusViewer
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
                                             else
-                                                strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
+                                                strCfgInfo += string.Format("InputM: {0}(whole/byte)\r\n", ucInLen);
                                         }
                                         else
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
@@ -284,7 +284,7 @@ namespace ProfibusViewer
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
                                             else
-                                                strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
+                                                strCfgInfo += string.Format("OutputM: {0}(whole/byte)\r\n", ucOutLen);
                                         }
                                         else
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
@@ -315,7 +315,7 @@ namespace ProfibusViewer
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
                                             else
-                                                strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
+                                                strCfgInfo += string.Format("InputM: {0}(whole/byte)\r\n", ucInLen);
                                         }
                                         else
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
@@ -332,7 +332,7 @@ namespace ProfibusViewer
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
                                             else
-                                                strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
+                                                strCfgInfo += string.Format("OutputM: {0}(whole/byte)\r\n", ucOutLen);
                                         }
                                         else
                                             if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
@@ -487,13 +487,11 @@ namespace ProfibusViewer
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
-            // While the serial port is open this shows a warning and returns before disposing
-            // components or calling the base class, so the form stays alive until the hardware is
-            // closed.
+            // While the serial port is open this shows a warning; disposing the components then
+            // closes the port.
             if (this.serialPort1.IsOpen)
             {
                 MessageBox.Show("未关闭硬件！", "警告！");
-                return;
             }
             if (disposing && (components != null))
             {

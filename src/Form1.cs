@@ -314,6 +314,15 @@ namespace ProfibusViewer
                         break;
                     // SD2 可变长度帧
                     case SD2:
+                        if (uiApdu - i < 4)
+                        {
+                            uiMsgRestLen = (ushort)(uiApdu - i);
+                            for (int j = 0; j < uiMsgRestLen; j++)
+                            {
+                                aucMsgRest[j] = aucTemp[j + i];
+                            }
+                            return;
+                        }
                         if (aucTemp[i + 3] != 0x68)
                         {
                             i++;

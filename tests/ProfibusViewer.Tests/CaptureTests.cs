@@ -44,7 +44,7 @@ namespace ProfibusViewer.Tests
     public class CaptureTests
     {
         /// Runs `test` with the hardware opened on a fresh pty pair; the port is closed after, even when
-        /// the test fails, since Form1 refuses to go while it is open.
+        /// the test fails, since Form1 warns with a modal message while it is open.
         static void WithHardware(Action<Form1, PtyPair> test)
         {
             using (PtyPair pty = new PtyPair())
