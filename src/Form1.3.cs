@@ -682,11 +682,11 @@ namespace ProfibusViewer
                 strInfoPanel += string.Format("DPV1_Status_2:\r\n");
                 if ((ucVal & 0x1) == 0x1)
                 {
-                    strInfoPanel += string.Format("  normal check\r\n");
+                    strInfoPanel += string.Format("  specific check\r\n");
                 }
                 else
                 {
-                    strInfoPanel += string.Format("  specific check\r\n");
+                    strInfoPanel += string.Format("  normal check\r\n");
                 }
                 if ((ucVal & 0x4) == 0x4)
                 {

@@ -101,8 +101,11 @@ namespace ProfibusViewer.Tests
         [Fact]
         public void ClickedRowsShowTheirBytesAndDetails()
         {
-            using (Form1 form = Recording(StatusReq, SetPrmReq, new byte[] { 0xE5 }))
+            byte[] setPrmDpv1 = Telegram(0x85, 0x82, 0x5D, 0x3D, 0x3E, 0x88, 0x01, 0x02, 0x0B, 0x12, 0x34, 0x00, 0x80, 0x00, 0x00);
+            using (Form1 form = Recording(StatusReq, SetPrmReq, new byte[] { 0xE5 }, setPrmDpv1))
             {
+                ClickCell(form, "dataGridView2_CellClick", 3);
+                Assert.Contains("DPV1_Status_2:\r\n  normal check", Get<TextBox>(form, "textBox2").Text);
                 ClickCell(form, "dataGridView2_CellClick", 1);
                 Assert.Equal("88 01 02 0B 12 34 00", Get<RichTextBox>(form, "richTextBox1").Text);
                 Assert.Equal(string.Join(" ", SetPrmReq.Select(b => b.ToString("X2"))), Get<RichTextBox>(form, "richTextBox5").Text);
