@@ -215,9 +215,9 @@ namespace ProfibusViewer
             cFrameParseNode.ucDataLen = (byte)(aucFrame[1] - 3 - ucAddrInfoLen);
             // LE counts DA, SA, FC, the extension bytes and the data, so the data length is LE - 3
             // - ucAddrInfoLen; LE = 11 with two extension bytes gives 6. A smaller LE wraps in the
-            // byte cast (LE = 2 gives 255). Anything over 128 returns here, before aucData and the
-            // message type are set.
-            if (cFrameParseNode.ucDataLen > 128)
+            // byte cast (LE = 2 gives 255). Anything over MAX_USER_DATA_LEN returns here, before
+            // aucData and the message type are set.
+            if (cFrameParseNode.ucDataLen > MAX_USER_DATA_LEN)
             {
                 return;
             }

@@ -117,8 +117,8 @@ namespace ProfibusViewer
                 cFrameParseNode.strMsgType  = "DPV1_Poll";
                 return; ;
             }
-            // Every frame from SAPs 0..48 to SAP 50 ends in this block, whatever its service code,
-            // so only the two initiate codes are classified for that direction.
+            // Frames from SAPs 0..48 to SAP 50 with any other code go on to the read/write block
+            // below.
             if (ucDSAP == 50 && ucSSAP >= 0x00 && ucSSAP <= 48)
             {
 
@@ -133,7 +133,6 @@ namespace ProfibusViewer
                     cFrameParseNode.strMsgType = "DPV1_Initiate_Err";
                     return;
                 }
-                return ;
             }
             if ((ucSSAP == 50 && ucDSAP >= 0x00 && ucDSAP <= 48) ||
                     (ucDSAP == 50 && ucSSAP >= 0x00 && ucSSAP <= 48))
@@ -158,7 +157,6 @@ namespace ProfibusViewer
                     cFrameParseNode.strMsgType = "DPV1_Transport_Err" ;
                     return;
                 }
-                return;
             }
             if ((ucSSAP == 50 && ucDSAP >= 0x00 && ucDSAP <= 48) ||
                     (ucDSAP == 50 && ucSSAP >= 0x00 && ucSSAP <= 48))
@@ -169,7 +167,9 @@ namespace ProfibusViewer
 
                     return;
                 }
-                return;
+                // Only frames from SAP 50 go on to the abort check below.
+                if (ucDSAP == 50)
+                    return;
             }
             if (ucSSAP == 50 && ucDSAP >= 0x00 && ucDSAP <= 48)
             {

@@ -118,9 +118,9 @@ namespace ProfibusViewer
                             {
                                 uiPduLen = aucTemp[i + 1];
                                 uiApduLen = aucTemp[i + 2];
-                                // Both length bytes must match. A mismatch means this byte was not
-                                // a real frame start.
-                                if (uiPduLen != uiApduLen)
+                                // Both length bytes must match, and the frame must fit in
+                                // MAX_FRAME_LEN. Otherwise this byte was not a real frame start.
+                                if (uiPduLen != uiApduLen || uiPduLen + 6 > MAX_FRAME_LEN)
                                 {
                                     i++;
                                     break;
@@ -631,7 +631,9 @@ namespace ProfibusViewer
                     if (recordFilterByAddress(ucDA, ucSADC))
                         return true;
 
-
+                    cFrameParseNode.strFrame = "SD3";
+                    cFrameParseNode.ucD_Address = ucDA;
+                    cFrameParseNode.ucS_Address = ucSADC;
                     break;
 
                 case SD4:

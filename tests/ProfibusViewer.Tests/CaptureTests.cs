@@ -170,12 +170,35 @@ namespace ProfibusViewer.Tests
                 Record(form);
                 byte[] bad = (byte[])StatusReq.Clone();
                 bad[4]++;
-                Feed(form, new byte[] { 0x00, 0x37 }.Concat(bad).Concat(SetPrmReq).ToArray());
+                byte[] tooLong = Telegram(6, 2, 0x7D, new byte[247]);
+                Feed(form, new byte[] { 0x00, 0x37 }.Concat(bad).Concat(tooLong).Concat(SetPrmReq).ToArray());
                 DataGridView table = Grid(form, "dataGridView2");
                 Assert.Equal(2, table.Rows.Count);
                 Assert.Equal("", Cell(table, 0, 1));
                 Assert.Equal(Color.Crimson, table.Rows[0].Cells[10].Style.BackColor);
                 Assert.Equal("SD2", Cell(table, 1, 1));
+            }
+        }
+
+        [Fact]
+        public void Sd3Dpv1AndLongTelegramsGetTheirTypes()
+        {
+            using (Form1 form = Open())
+            {
+                Record(form);
+                byte[] body = { 5, 2, 0x49, 1, 2, 3, 4, 5, 6, 7, 8 };
+                Feed(form, new byte[] { 0xA2 }.Concat(body).Concat(new[] { (byte)body.Sum(b => b), (byte)0x16 }).ToArray());
+                // A DPV1 read response from slave SAP 40 to SAP 50, then an idle request back.
+                Feed(form, Telegram(0x82, 0x85, 0x08, 50, 40, 0x5E, 0x01, 0x02, 0x01, 0xAA));
+                Feed(form, Telegram(0x85, 0x82, 0x7D, 40, 50, 0x48, 0x00, 0x00));
+                Feed(form, Telegram(6, 2, 0x7D, new byte[130]));
+                DataGridView table = Grid(form, "dataGridView2");
+                Assert.Equal("SD3", Cell(table, 0, 1));
+                Assert.Equal("2->5", Cell(table, 0, 2));
+                Assert.Equal("DPV1_Read", Cell(table, 1, 4));
+                Assert.Equal("DPV1_Idle", Cell(table, 2, 4));
+                Assert.Equal("Data_Exch", Cell(table, 3, 4));
+                Assert.Equal("130", Cell(table, 3, 7));
             }
         }
     }
