@@ -385,7 +385,7 @@ namespace ProfibusViewer
         {
             // Lengths outside 6..244 are rejected before any byte is read. Only the six fixed
             // bytes are decoded; nothing after byte 6 is shown.
-            if ((ucDataLen < 6) || (ucDataLen > 244))
+            if ((ucDataLen < 6) || (ucDataLen > MAX_USER_DATA_LEN))
             {
                 strInfoPanel += string.Format("Data Len Error!", "");
                 return;
@@ -987,7 +987,7 @@ namespace ProfibusViewer
             // Only the three start bytes below are checked; any other first byte returns false.
             switch (aucFrame[0])
             {
-                case 0x10:
+                case SD1:
                     ////sd1帧校验函数
                     for (int i = 0; i < 3; i++)
                     {
@@ -998,7 +998,7 @@ namespace ProfibusViewer
 
                     }
                     break;
-                case 0x68:
+                case SD2:
                     //sd2帧校验函数
                     for (int i = 0; i < aucFrame[1]; i++)
                     {
@@ -1009,7 +1009,7 @@ namespace ProfibusViewer
                         ucSum += aucFrame[4 + i];
                     }
                     break;
-                case 0xA2:
+                case SD3:
                     //sd3帧校验函数
                     for (int i = 0; i < 11; i++)
                     {
@@ -1047,21 +1047,21 @@ namespace ProfibusViewer
             byte ucSum = 0;
             switch (aucFrame[iIndex])
             {
-                case 0x10:
+                case SD1:
                     ////sd1帧校验函数
                     for (int i = 0; i < 3; i++)
                     {
                         ucSum += aucFrame[iIndex + 1 + i];
                     }
                     break;
-                case 0x68:
+                case SD2:
                     //sd2帧校验函数
                     for (int i = 0; i < aucFrame[iIndex + 1]; i++)
                     {
                         ucSum += aucFrame[iIndex + 4 + i];
                     }
                     break;
-                case 0xA2:
+                case SD3:
                     //sd3帧校验函数
                     for (int i = 0; i < 11; i++)
                     {

@@ -599,7 +599,7 @@ namespace ProfibusViewer
             }
             // Only ucOnLine 1 is shown as online. Any other value, including 2 set by the
             // live-list timeout, is shown as offline.
-            if (cDeviceNode.ucOnLine == 1)
+            if (cDeviceNode.ucOnLine == DeviceState.ON_LINE)
             {
                 strDevInfo += string.Format("设备状态：在线\r\n\r\n");
             }
@@ -684,9 +684,9 @@ namespace ProfibusViewer
                 // Every online station is marked offline (2) at once, with its cycle count at the
                 // limit. bCloseDev then makes the next live-list refresh also empty the list and
                 // show zero counts.
-                if (cDeviceNode.ucOnLine == 1)
+                if (cDeviceNode.ucOnLine == DeviceState.ON_LINE)
                 {
-                    cDeviceNode.ucOnLine = 2;
+                    cDeviceNode.ucOnLine = DeviceState.OFF_LINK;
                     cDeviceNode.ucCycles = MAX_OFFLINE_TIMES;
                     bNetworkChanged = true;
                 }
@@ -707,11 +707,11 @@ namespace ProfibusViewer
             /*遍历活动表，刷新收到的信息*/
             foreach (CPROFIBUS_DEVICE cDeviceNode in asDevicetList)
             {
-                if (cDeviceNode.ucOnLine == 1)
+                if (cDeviceNode.ucOnLine == DeviceState.ON_LINE)
                 {
                     if (cDeviceNode.ucCycles >= MAX_OFFLINE_TIMES)
                     {
-                        cDeviceNode.ucOnLine = 2;
+                        cDeviceNode.ucOnLine = DeviceState.OFF_LINK;
                         bNetworkChanged = true;
                     }
                     else
@@ -731,7 +731,7 @@ namespace ProfibusViewer
                     // is Yellow.
                     int iRow = cDeviceNode.ucAddress / 10;
                     int iLine = cDeviceNode.ucAddress % 10;
-                    if (cDeviceNode.ucOnLine == 1)
+                    if (cDeviceNode.ucOnLine == DeviceState.ON_LINE)
                     {
                         /*主站*/
                         if (cDeviceNode.bDevType == true)

@@ -107,9 +107,8 @@ namespace ProfibusViewer
                         }
                         else
                         {
-                            // An SD2 frame repeats its start byte at offset 3. 104 is the same
-                            // value as the 0x68 tested in SimpleParseDPFramettt.
-                            if (aucTemp[i + 3] != 104)
+                            // An SD2 frame repeats its start byte at offset 3.
+                            if (aucTemp[i + 3] != SD2)
                             {
                                 i++;
                                 break;
@@ -323,7 +322,7 @@ namespace ProfibusViewer
                             }
                             return;
                         }
-                        if (aucTemp[i + 3] != 0x68)
+                        if (aucTemp[i + 3] != SD2)
                         {
                             i++;
                             break;
