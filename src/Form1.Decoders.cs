@@ -154,7 +154,7 @@ namespace ProfibusViewer
                                     // With no data, token 8 is not read. The frame length comes
                                     // from token 9 and the frame bytes start at token 10, so the
                                     // line must still carry a token in position 8.
-                                    cFrameParseNode.ucFrameLen = (byte)byte.Parse(strLineArray1[9]);
+                                    cFrameParseNode.ucFrameLen = byte.Parse(strLineArray1[9]);
                                     string strData3 = "";
                                     for (int j = 0; j < cFrameParseNode.ucFrameLen; j++)
                                     {
@@ -203,9 +203,7 @@ namespace ProfibusViewer
             // FC at 6, then any address extension bytes, then data. decode_AddressInfo has to run
             // before the data length is computed, because it supplies ucAddrInfoLen.
             byte ucAddrInfoLen = 0;
-            // The extra argument is ignored by the format string, so this yields "SD2"; the same
-            // holds for the other single-text Format calls.
-            cFrameParseNode.strFrame = string.Format("SD2", "");
+            cFrameParseNode.strFrame = "SD2";
             //解析地址字段
             decode_AddressInfo(aucFrame, ucFrameLen, ref cFrameParseNode, ref ucAddrInfoLen);
             //解析控制字段
@@ -320,7 +318,7 @@ namespace ProfibusViewer
         private void parseDPV1_Initiate_req(ref string strInfoPanel, byte ucDataLen, byte[] aucDataB)
         {
             strInfoPanel += "\r\nPROFIBUS DP-V1 C2 Message:\r\n";
-            strInfoPanel += " MSAC2_Initiate_Req\r\n\r\n"; ;
+            strInfoPanel += " MSAC2_Initiate_Req\r\n\r\n";
             // Two-byte fields are read big-endian, high byte first; bytes 4 and 5 = 0x01, 0x2C
             // give 300 msec. Bytes 0 to 3 are not shown. The method reads up to index 19, so
             // aucDataB needs at least 20 bytes.
@@ -366,11 +364,11 @@ namespace ProfibusViewer
             strInfoPanel += string.Format("字节 4:\r\n");
             if (ucVal == 0)
             {
-                strInfoPanel += string.Format("  Further Change allowed!", "");
+                strInfoPanel += "  Further Change allowed!";
             }
             else if (ucVal == 1)
             {
-                strInfoPanel += string.Format("  Further Change unallowed!", "");
+                strInfoPanel += "  Further Change unallowed!";
             }
         }
 
@@ -387,7 +385,7 @@ namespace ProfibusViewer
             // bytes are decoded; nothing after byte 6 is shown.
             if ((ucDataLen < 6) || (ucDataLen > MAX_USER_DATA_LEN))
             {
-                strInfoPanel += string.Format("Data Len Error!", "");
+                strInfoPanel += "Data Len Error!";
                 return;
             }
             byte ucVal = aucData[0];
@@ -893,80 +891,80 @@ namespace ProfibusViewer
             byte ucFC_Txt = (byte)(cFrameParseNode.ucFC & 0x0F);
             if ((cFrameParseNode.ucFC & 0x40) == 0x40)
             {
-                cFrameParseNode.strReqRsp = string.Format("Req", "");
+                cFrameParseNode.strReqRsp = "Req";
                 //是请求
                 switch (ucFC_Txt)
                 {
                     case 0:
-                        cFrameParseNode.strService = string.Format("TIME_EVENT", "");
+                        cFrameParseNode.strService = "TIME_EVENT";
                         break;
                     case 3:
-                        cFrameParseNode.strService = string.Format("SDA_LOW", "");
+                        cFrameParseNode.strService = "SDA_LOW";
                         break;
                     case 4:
-                        cFrameParseNode.strService = string.Format("SDN_LOW", "");
+                        cFrameParseNode.strService = "SDN_LOW";
                         break;
                     case 5:
-                        cFrameParseNode.strService = string.Format("SDA_HIGH", "");
+                        cFrameParseNode.strService = "SDA_HIGH";
                         break;
                     case 6:
-                        cFrameParseNode.strService = string.Format("SDN_HIGH", "");
+                        cFrameParseNode.strService = "SDN_HIGH";
                         break;
                     case 7:
-                        cFrameParseNode.strService = string.Format("REQ_DIAG", "");
+                        cFrameParseNode.strService = "REQ_DIAG";
                         break;
                     case 9:
-                        cFrameParseNode.strService = string.Format("FDL_Status", "");
+                        cFrameParseNode.strService = "FDL_Status";
                         break;
                     case 12:  // 1100
-                        cFrameParseNode.strService = string.Format("SRD_LOW", "");
+                        cFrameParseNode.strService = "SRD_LOW";
                         break;
                     case 13:  // 1101
-                        cFrameParseNode.strService = string.Format("SRD_HIGH", "");
+                        cFrameParseNode.strService = "SRD_HIGH";
                         break;
                     case 14:
-                        cFrameParseNode.strService = string.Format("IDENT", "");
+                        cFrameParseNode.strService = "IDENT";
                         break;
                     default:
-                        cFrameParseNode.strService = string.Format("Unknown_Req", "");
+                        cFrameParseNode.strService = "Unknown_Req";
                         break;
                 }
             }
             else if ((cFrameParseNode.ucFC & 0x40) == 0)
             {
                 //是应答
-                cFrameParseNode.strReqRsp = string.Format("Rsp", "");
+                cFrameParseNode.strReqRsp = "Rsp";
                 switch (ucFC_Txt)
                 {
                     case 0:
-                        cFrameParseNode.strService = string.Format("Passive", "");
+                        cFrameParseNode.strService = "Passive";
                         break;
                     case 1:
-                        cFrameParseNode.strService = string.Format("UE", "");
+                        cFrameParseNode.strService = "UE";
                         break;
                     case 2:
-                        cFrameParseNode.strService = string.Format("RR", "");
+                        cFrameParseNode.strService = "RR";
                         break;
                     case 3:
-                        cFrameParseNode.strService = string.Format("RS", "");
+                        cFrameParseNode.strService = "RS";
                         break;
                     case 8:
-                        cFrameParseNode.strService = string.Format("DL", "");
+                        cFrameParseNode.strService = "DL";
                         break;
                     case 9:
-                        cFrameParseNode.strService = string.Format("NR", "");
+                        cFrameParseNode.strService = "NR";
                         break;
                     case 10:
-                        cFrameParseNode.strService = string.Format("DH", "");
+                        cFrameParseNode.strService = "DH";
                         break;
                     case 12:  // 1100
-                        cFrameParseNode.strService = string.Format("RDL", "");
+                        cFrameParseNode.strService = "RDL";
                         break;
                     case 13:  // 1101
-                        cFrameParseNode.strService = string.Format("RDH", "");
+                        cFrameParseNode.strService = "RDH";
                         break;
                     default:
-                        cFrameParseNode.strService = string.Format("Unknown_Rsp", "");
+                        cFrameParseNode.strService = "Unknown_Rsp";
                         break;
                 }
             }

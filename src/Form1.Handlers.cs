@@ -126,7 +126,7 @@ namespace ProfibusViewer
             string strFrame = DataGridviewTable.Rows[iIndex].Cells[1].Value.ToString();
 
             strInfo += "报文类型:";
-            strInfo += strFrame.ToString();
+            strInfo += strFrame;
             strInfo += "\r\n";
 
             strInfo += "地址信息:";

@@ -115,7 +115,7 @@ namespace ProfibusViewer
             if (ucSSAP == 50 && ucDSAP >= 0x00 && ucDSAP <= 48 && ucSrvCode == 0x00)
             {
                 cFrameParseNode.strMsgType  = "DPV1_Poll";
-                return; ;
+                return;
             }
             // Frames from SAPs 0..48 to SAP 50 with any other code go on to the read/write block
             // below.
@@ -247,15 +247,15 @@ namespace ProfibusViewer
                                         ucInLen = (byte)(aucCfg_Data[i] & 0x3F);
                                         ucInLen++;
 
-                                        if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                                        if ((aucCfg_Data[i] & 0x80) == 0x80)
                                         {
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
                                             else
                                                 strCfgInfo += string.Format("InputM: {0}(whole/byte)\r\n", ucInLen);
                                         }
                                         else
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(word)\r\n", ucInLen);
                                             else
                                                 strCfgInfo += string.Format("InputM: {0}(byte)\r\n", ucInLen);
@@ -279,15 +279,15 @@ namespace ProfibusViewer
                                         ucOutLen = (byte)(aucCfg_Data[i] & 0x3F);
                                         ucOutLen++;
 
-                                        if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                                        if ((aucCfg_Data[i] & 0x80) == 0x80)
                                         {
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
                                             else
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/byte)\r\n", ucOutLen);
                                         }
                                         else
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(word)\r\n", ucOutLen);
                                             else
                                                 strCfgInfo += string.Format("OutputM: {0}(byte)\r\n", ucOutLen);
@@ -310,15 +310,15 @@ namespace ProfibusViewer
                                         ucInLen = (byte)(aucCfg_Data[i] & 0x3F);
                                         ucInLen++;
 
-                                        if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                                        if ((aucCfg_Data[i] & 0x80) == 0x80)
                                         {
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
                                             else
                                                 strCfgInfo += string.Format("InputM: {0}(whole/byte)\r\n", ucInLen);
                                         }
                                         else
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("InputM: {0}(word)\r\n", ucInLen);
                                             else
                                                 strCfgInfo += string.Format("InputM: {0}(byte)\r\n", ucInLen);
@@ -327,15 +327,15 @@ namespace ProfibusViewer
                                         ucOutLen = (byte)(aucCfg_Data[i] & 0x3F);
                                         ucOutLen++;
 
-                                        if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                                        if ((aucCfg_Data[i] & 0x80) == 0x80)
                                         {
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
                                             else
                                                 strCfgInfo += string.Format("OutputM: {0}(whole/byte)\r\n", ucOutLen);
                                         }
                                         else
-                                            if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                            if ((aucCfg_Data[i] & 0x40) == 0x40)
                                                 strCfgInfo += string.Format("OutputM: {0}(word)\r\n", ucOutLen);
                                             else
                                                 strCfgInfo += string.Format("OutputM: {0}(byte)\r\n", ucOutLen);
@@ -362,15 +362,15 @@ namespace ProfibusViewer
                             ucTmp = (byte)(aucCfg_Data[i] & 0x0F);
                             ucTmp++;
 
-                            if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                            if ((aucCfg_Data[i] & 0x80) == 0x80)
                             {
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                     strCfgInfo += string.Format("InputM: {0}(while/word)\r\n", ucTmp);
                                 else
                                     strCfgInfo += string.Format("InputM: {0}(while/bytes)\r\n", ucTmp);
                             }
                             else
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                     strCfgInfo += string.Format("InputM: {0}(word)\r\n", ucTmp);
                                 else
                                     strCfgInfo += string.Format("InputM: {0}(byte)\r\n", ucTmp);
@@ -385,15 +385,15 @@ namespace ProfibusViewer
                             ucTmp = (byte)(aucCfg_Data[i] & 0x0F);
                             ucTmp++;
 
-                            if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                            if ((aucCfg_Data[i] & 0x80) == 0x80)
                             {
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                     strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucTmp);
                                 else
                                     strCfgInfo += string.Format("OutputM: {0}(whole/byte)\r\n", ucTmp);
                             }
                             else
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                     strCfgInfo += string.Format("OutputM: {0}(word)\r\n", ucTmp);
                                 else
                                     strCfgInfo += string.Format("OutputM: {0}(byte)\r\n", ucTmp);
@@ -410,9 +410,9 @@ namespace ProfibusViewer
                             ucInLen++;
                             ucOutLen = ucInLen;
 
-                            if ((byte)(aucCfg_Data[i] & 0x80) == 0x80)
+                            if ((aucCfg_Data[i] & 0x80) == 0x80)
                             {
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                 {
                                     strCfgInfo += string.Format("InputM: {0}(whole/word)\r\n", ucInLen);
                                     strCfgInfo += string.Format("OutputM: {0}(whole/word)\r\n", ucOutLen);
@@ -424,7 +424,7 @@ namespace ProfibusViewer
                                 }
                             }
                             else
-                                if ((byte)(aucCfg_Data[i] & 0x40) == 0x40)
+                                if ((aucCfg_Data[i] & 0x40) == 0x40)
                                 {
                                     strCfgInfo += string.Format("InputM: {0}(word)\r\n", ucInLen);
                                     strCfgInfo += string.Format("OutputM: {0}(word)\r\n", ucOutLen);

@@ -536,7 +536,7 @@ namespace ProfibusViewer
                     cFrameParseNode.ucS_Address = ucSADC;
                     cFrameParseNode.ucD_Address = ucDA;
                     cFrameParseNode.ucFC = aucFrame[3];
-                    cFrameParseNode.strFrame = string.Format("{0}", "SD1");
+                    cFrameParseNode.strFrame = "SD1";
                     // Service and message-type filtering needs the decoded fields, so it can only
                     // run after decode_FC and decode_MsgType. A frame rejected earlier never gets
                     // those fields.
