@@ -799,7 +799,7 @@ namespace ProfibusViewer
         public void decode_AddressInfo(byte[] aucFrame, byte ucFrameLen, ref CFRAME_PARSE_NODE cFrameParseNode, ref byte ucAddrInfoLen)
         {
             //指向进程地址，计算变量
-            byte ucDtAge = 0;
+            byte uc_D_Ext = 0;
             // Bit 7 of DA or SA marks an address extension byte after FC. Bit 6 of that byte says
             // a segment byte comes first, with the SAP in the byte after it; only the low 6 bits
             // are kept. ucAddrInfoLen ends as 0 to 4, the number of extension bytes. Example: DA
@@ -809,19 +809,19 @@ namespace ProfibusViewer
             byte uc_D_Seg = 0;
             byte ucCounter = 0;
             //地址 DA计算
-            byte ucDstAge = aucFrame[4];
-            if ((ucDstAge >> 7) == 0)
+            byte ucDA = aucFrame[4];
+            if ((ucDA >> 7) == 0)
             {
                 // Without an extension the SAP is stored as 0, the same value an explicit SAP 0
                 // would produce.
-                cFrameParseNode.ucD_Address = ucDstAge;
+                cFrameParseNode.ucD_Address = ucDA;
                 cFrameParseNode.ucD_Seg = 0;
                 cFrameParseNode.ucDSAP = 0;
             }
             else
             {
-                cFrameParseNode.ucD_Address = (byte)(ucDstAge & 0x7F);
-                ucDtAge = 1;
+                cFrameParseNode.ucD_Address = (byte)(ucDA & 0x7F);
+                uc_D_Ext = 1;
                 //接着判断DSAP
                 if (((aucFrame[7] & 0x40) >> 6) == 0)
                 {
@@ -838,18 +838,18 @@ namespace ProfibusViewer
                 }
             }
             //地址 SA计算
-            byte ucSrcAge = aucFrame[5];
-            if ((ucSrcAge >> 7) == 0)
+            byte ucSA = aucFrame[5];
+            if ((ucSA >> 7) == 0)
             {
-                cFrameParseNode.ucS_Address = ucSrcAge;
+                cFrameParseNode.ucS_Address = ucSA;
                 cFrameParseNode.ucS_Seg = 0;
                 cFrameParseNode.ucSSAP = 0;
             }
             else
             {
-                cFrameParseNode.ucS_Address = (byte)(ucSrcAge & 0x7F);
+                cFrameParseNode.ucS_Address = (byte)(ucSA & 0x7F);
                 byte ucPos;
-                if (ucDtAge == 0)
+                if (uc_D_Ext == 0)
                 {
                     ucPos = 7;
                 }

@@ -1078,17 +1078,17 @@ namespace ProfibusViewer
                         mrd_file.WriteLine(strNumberOfFrameStored);
                         /*依次写入所有的帧*/
                         string strRecord = "";
-                        for (int iColumnNum = 0; iColumnNum < dataGridView2.Rows.Count; iColumnNum++)
+                        for (int iRowNum = 0; iRowNum < dataGridView2.Rows.Count; iRowNum++)
                         {
                             strRecord = "";
                             /*帧时间*/
-                            strRecord = dataGridView2.Rows[iColumnNum].Cells[0].Value.ToString();
+                            strRecord = dataGridView2.Rows[iRowNum].Cells[0].Value.ToString();
                             strRecord += " ";
                             /*帧类型*/
-                            strRecord += dataGridView2.Rows[iColumnNum].Cells[1].Value.ToString();
+                            strRecord += dataGridView2.Rows[iRowNum].Cells[1].Value.ToString();
                             strRecord += " ";
                             /*地址信息*/
-                            if (dataGridView2.Rows[iColumnNum].Cells[2].Value.ToString() == "")
+                            if (dataGridView2.Rows[iRowNum].Cells[2].Value.ToString() == "")
                             {
                                 // Empty text fields are written as no_* placeholders, so each one
                                 // stays a single token when the line is split on spaces.
@@ -1096,53 +1096,53 @@ namespace ProfibusViewer
                             }
                             else
                             {
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[2].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[2].Value.ToString();
                             }
                             strRecord += " ";
                             /*功能*/
-                            if (dataGridView2.Rows[iColumnNum].Cells[3].Value.ToString() == "")
+                            if (dataGridView2.Rows[iRowNum].Cells[3].Value.ToString() == "")
                             {
                                 strRecord += "no_Service";
                             }
                             else
                             {
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[3].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[3].Value.ToString();
                             }
                             strRecord += " ";
                             /*消息类型*/
-                            if (dataGridView2.Rows[iColumnNum].Cells[4].Value.ToString() == "")
+                            if (dataGridView2.Rows[iRowNum].Cells[4].Value.ToString() == "")
                             {
                                 strRecord += "no_MsgType";
                             }
                             else
                             {
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[4].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[4].Value.ToString();
                             }
                             strRecord += " ";
                             /*Req/Rsp*/
-                            if (dataGridView2.Rows[iColumnNum].Cells[5].Value.ToString() == "")
+                            if (dataGridView2.Rows[iRowNum].Cells[5].Value.ToString() == "")
                             {
                                 strRecord += "no_Req/Rsp";
                             }
                             else
                             {
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[5].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[5].Value.ToString();
                             }
                             strRecord += " ";
                             /*SAPs*/
-                            if (dataGridView2.Rows[iColumnNum].Cells[6].Value.ToString() == "")
+                            if (dataGridView2.Rows[iRowNum].Cells[6].Value.ToString() == "")
                             {
                                 strRecord += "no_SAPs";
                             }
                             else
                             {
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[6].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[6].Value.ToString();
                             }
                             strRecord += " ";
                             /*数据长度*/
                             string strTemp;
                             byte ucDataLen;
-                            strTemp = dataGridView2.Rows[iColumnNum].Cells[7].Value.ToString();
+                            strTemp = dataGridView2.Rows[iRowNum].Cells[7].Value.ToString();
                             if (strTemp == "")
                             {
                                 ucDataLen = 0x00;
@@ -1161,7 +1161,7 @@ namespace ProfibusViewer
                                 // The data hex itself contains spaces, so a reader has to use the
                                 // length just written to know how many tokens belong to the data.
                                 // For length 0 the single token no_Data is written instead.
-                                strRecord += dataGridView2.Rows[iColumnNum].Cells[8].Value.ToString();
+                                strRecord += dataGridView2.Rows[iRowNum].Cells[8].Value.ToString();
                             }
                             else
                             {
@@ -1171,7 +1171,7 @@ namespace ProfibusViewer
                             /*帧长*/
                             string strTemp1;
                             byte ucFrameLen;
-                            strTemp1 = dataGridView2.Rows[iColumnNum].Cells[9].Value.ToString();
+                            strTemp1 = dataGridView2.Rows[iRowNum].Cells[9].Value.ToString();
                             if (strTemp1 == "")
                             {
                                 ucFrameLen = 0x00;
@@ -1184,7 +1184,7 @@ namespace ProfibusViewer
                             strRecord += strTemp1;
                             strRecord += " ";
                             /*帧数据*/
-                            strRecord += dataGridView2.Rows[iColumnNum].Cells[10].Value.ToString();
+                            strRecord += dataGridView2.Rows[iRowNum].Cells[10].Value.ToString();
 
                             /*记录写入文件*/
                             mrd_file.WriteLine(strRecord);

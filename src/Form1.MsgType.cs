@@ -210,7 +210,7 @@ namespace ProfibusViewer
         {
             int i = 0, j;
             byte byTmp;
-            byte ucTmp, ucInLen, ucOutLen, ucSpecLen, ucWordLen;
+            byte ucTmp, ucInLen, ucOutLen, ucManuLen;
             strCfgInfo += string.Format("ModuleInfo:\r\n");
             while (i < ucCfg_Len)
             {
@@ -223,7 +223,7 @@ namespace ProfibusViewer
                             // In special format, bits 1-0 give the number of manufacturer bytes (0
                             // to 3) that follow the length byte or bytes, and bits 7-6 say which
                             // length bytes are present.
-                            ucWordLen = (byte)(aucCfg_Data[i] & 0x03);
+                            ucManuLen = (byte)(aucCfg_Data[i] & 0x03);
                             ucTmp = (byte)(aucCfg_Data[i] & 0xC0);
                             ucTmp = (byte)(ucTmp >> 6);
                             strCfgInfo += string.Format("\r\n");
@@ -234,7 +234,7 @@ namespace ProfibusViewer
                                 case 0:
                                     {
                                         i++;
-                                        i = i + ucWordLen;
+                                        i = i + ucManuLen;
                                         break;
                                     }
                                 case 1:	//Input Module
@@ -263,10 +263,10 @@ namespace ProfibusViewer
                                         strCfgInfo += string.Format("ManuSpecificData:\r\n");
 
                                         i++;
-                                        for (j = 0; j < ucWordLen; j++)
+                                        for (j = 0; j < ucManuLen; j++)
                                             strCfgInfo += string.Format("{0:X2} ", aucCfg_Data[i + j]);
                                         strCfgInfo += "\r\n";
-                                        i = i + ucWordLen;
+                                        i = i + ucManuLen;
                                         break;
                                     }
                                 // For example, header 0x82 then length byte 0x47 gives "OutputM:
@@ -294,14 +294,14 @@ namespace ProfibusViewer
 
                                         strCfgInfo += string.Format("ManuSpecificData:\r\n");
                                         i++;
-                                        for (j = 0; j < ucWordLen; j++)
+                                        for (j = 0; j < ucManuLen; j++)
                                             strCfgInfo += string.Format("{0:X2} ", aucCfg_Data[i + j]);
                                         strCfgInfo += "\r\n";
-                                        i = i + ucWordLen;
+                                        i = i + ucManuLen;
                                         break;
                                     }
                                 // Here both an input and an output length byte follow the header.
-                                // For example, header 0xC1 gives ucWordLen 1, so the entry takes 1
+                                // For example, header 0xC1 gives ucManuLen 1, so the entry takes 1
                                 // + 2 + 1 = 4 bytes.
                                 case 3:	//Input Module & Output Module
                                     {
@@ -343,10 +343,10 @@ namespace ProfibusViewer
                                         strCfgInfo += string.Format("ManuSpecificData:\r\n");
 
                                         i++;
-                                        for (j = 0; j < ucWordLen; j++)
+                                        for (j = 0; j < ucManuLen; j++)
                                             strCfgInfo += string.Format(" {0:X2}", aucCfg_Data[i + j]);
                                         strCfgInfo += "\r\n";
-                                        i = i + ucWordLen;
+                                        i = i + ucManuLen;
                                         break;
                                     }
                             }

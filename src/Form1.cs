@@ -255,7 +255,6 @@ namespace ProfibusViewer
             int i;
             byte ucFrameLen = 0;
             UInt16 uiApdu = 0;
-            UInt16 uiApduLen = 0;
             UInt16 uiLen1, uiLen2;
 
             byte[] aucFrame = new byte[256];
