@@ -730,7 +730,7 @@ namespace ProfibusViewer
                     // column 7. Masters are MediumVioletRed, slaves Cyan, and anything not online
                     // is Yellow.
                     int iRow = cDeviceNode.ucAddress / 10;
-                    int iLine = cDeviceNode.ucAddress % 10;
+                    int iColumn = cDeviceNode.ucAddress % 10;
                     if (cDeviceNode.ucOnLine == DeviceState.ON_LINE)
                     {
                         /*主站*/
@@ -738,19 +738,19 @@ namespace ProfibusViewer
                         {
                             // Only online stations are counted.
                             iMasterNumber++;
-                            dataGridView1.Rows[iRow].Cells[iLine].Style.BackColor = System.Drawing.Color.MediumVioletRed;
+                            dataGridView1.Rows[iRow].Cells[iColumn].Style.BackColor = Color.MediumVioletRed;
                         }
                         /*从站*/
                         else
                         {
                             iSlaveNumber++;
-                            dataGridView1.Rows[iRow].Cells[iLine].Style.BackColor = System.Drawing.Color.Cyan;
+                            dataGridView1.Rows[iRow].Cells[iColumn].Style.BackColor = Color.Cyan;
                         }
                     }
                     else
                     {
                         /*掉线*/
-                        dataGridView1.Rows[iRow].Cells[iLine].Style.BackColor = System.Drawing.Color.Yellow;
+                        dataGridView1.Rows[iRow].Cells[iColumn].Style.BackColor = Color.Yellow;
                     }
                 }
 
